@@ -1,0 +1,177 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+using Entity;
+using System.Data.SQLite;
+using System.Data;
+
+namespace DataProvider
+{
+    /// <summary>
+    /// Operate Stock in Sqlite Database（暂时没有用处）
+    /// </summary>
+    public class StockProvider
+    {
+        public static int GetCount()
+        {
+          return 0;  
+        }
+        public static MyStock GetOne(MyStock filter)
+        {
+            List<MyStock> list = GetList(filter, 1);
+            if (list != null && list.Count > 0)
+            {
+                return list[0];
+            }
+            return null;
+        }
+
+        public static List<MyStock> GetList(MyStock filter, int count = 0)
+        {
+            string where;
+            List<SQLiteParameter> paras;
+            ApplyFilter(filter, out where, out paras);
+            List<MyStock> entrys = GetList(where, paras, count);
+            return entrys;
+        }
+        public static List<MyStock> GetList(MyStockFilter filter, int count = 0)
+        {
+            string where;
+            List<SQLiteParameter> paras;
+            ApplyFilter(filter, out where, out paras);
+            List<MyStock> entrys = GetList(where, paras, count);
+            return entrys;
+        }
+
+        private static List<MyStock> GetList(string where, List<SQLiteParameter> paras, int count)
+        {
+            string sql = "select * from Stock " + (!string.IsNullOrEmpty(where) ? "where 1=1" + where : "") + " limit " + (count > 0 ? count : -1);
+            List<MyStock> entrys = new List<MyStock>();
+            var dataTable = DBHelper.helper.ExecuteDataTable(sql, paras.ToArray());
+            foreach (DataRow dataRow in dataTable.Rows)
+            {
+                MyStock entry = GetEntryFromRow(dataRow);
+                entrys.Add(entry);
+            }
+            return entrys;
+        }
+        private static void ApplyFilter(MyStock filter, out string where, out List<SQLiteParameter> paras)
+        {
+            where = "";
+            paras = new List<SQLiteParameter>();
+            if (filter != null)
+            {
+                if (!String.IsNullOrEmpty(filter.Address))
+                {
+                    where += " and Address = @Address";
+                    paras.Add(new SQLiteParameter("@Address", filter.Address));
+                }
+                if (!String.IsNullOrEmpty(filter.Name))
+                {
+                    where += " and Name like @Name";
+                    paras.Add(new SQLiteParameter("@Name", string.Format("%{0}%", filter.Name)));
+                }
+                //key索引
+                if (!String.IsNullOrEmpty(filter.ID))
+                {
+                    where += " and ID = @id";
+                    paras.Add(new SQLiteParameter("@ID", filter.ID));
+                }
+            }
+        }
+        private static void ApplyFilter(MyStockFilter filter, out string where, out List<SQLiteParameter> paras)
+        {
+            where = "";
+            paras = new List<SQLiteParameter>();
+
+            if (filter != null)
+            {
+                if (!String.IsNullOrEmpty(filter.Name))
+                {
+                    where += " and Name like @Name";
+                    paras.Add(new SQLiteParameter("@Name", string.Format("%{0}%", filter.Name)));
+                }
+
+                //key索引
+                if (!String.IsNullOrEmpty(filter.ID))
+                {
+                    where += " and ID = @id";
+                    paras.Add(new SQLiteParameter("@ID", filter.ID));
+                }
+            }
+        }
+
+        internal static MyStock GetEntryFromRow(DataRow dr)
+        {
+            MyStock entry = new MyStock();
+            if (dr["ID"] != DBNull.Value)
+            {
+                entry.ID = dr["ID"].ToString();
+            }
+            if (dr["TimeStock"] != DBNull.Value)
+            {
+                entry.TimeStock = DateTime.Parse(dr["TimeStock"].ToString());
+            }
+            if (dr["TimeCrea"] != DBNull.Value)
+            {
+                entry.TimeCrea = DateTime.Parse(dr["TimeCrea"].ToString());
+            }
+
+            return entry;
+        }
+
+        public static bool Insert(MyStock stock)
+        {
+            stock.TimeCrea = DateTime.Now;
+            string ins = "insert into Stock(TimeStock,TimeCrea) values(@time_stock,@time_crea);";
+            var row = DBHelper.helper.ExecuteNonQuery
+                (ins,
+                new SQLiteParameter("@time_stock", stock.TimeStock),
+                new SQLiteParameter("@time_crea", stock.TimeCrea));
+            return row > 0;
+        }
+        public static bool Update(MyStock stock)
+        {
+            if (Delete(stock))
+            {
+                return Insert(stock);
+            }
+            return false;
+        }
+        public static bool Delete(MyStock stock)
+        {
+            var inventroyList = InventoryProvider.GetList(new MyInventory() { SalesID = stock.ID }).ToList();
+            var goodidList = (from one in inventroyList select one.GoodsID).ToList();
+            foreach (var goodid in goodidList)
+            {
+                DBHelper.helper.ExecuteTransaction(GetSQLForUpdateStockInventory(goodid),
+                    new SQLiteParameter("@GoodID", goodid),
+                    new SQLiteParameter("@ID", stock.ID)
+                       );
+            }
+
+            string del = "delete from Stock where ID = @ID";
+            var row = DBHelper.helper.ExecuteNonQuery(del, new SQLiteParameter("@ID", stock.ID));
+            return row > 0;
+        }
+        private static List<string> GetSQLForUpdateStockInventory(string goodId)
+        {
+            List<string> sqllist = new List<string>();
+            sqllist.Add(@"update Goods set UnitPrice =
+			(select sum(UnitPrice * Num) from Inventory where GoodsID = @GoodId and ID !=( select Inventory.ID from Inventory,Sales where Inventory.SalesID = Sales.ID and Sales.ID = @ID ) )/
+			(select sum(Num)from Inventory where GoodsID = @GoodId and ID !=( select Inventory.ID from Inventory,Sales where Inventory.SalesID = Sales.ID and Sales.ID = @ID ) )
+			where Goods.ID = @GoodId;");
+            sqllist.Add(@"update Goods set Num =(select 
+		case when sum(Num) is not null then  sum(Num)
+		else 0
+		end
+		 from Inventory where GoodsID = @GoodId and ID !=(
+		select Inventory.ID from Inventory,Sales where Inventory.SalesID = Sales.ID and Sales.ID = @ID )
+		)where Goods.ID = @GoodID;");
+            sqllist.Add("DELETE FROM Inventory WHERE Inventory.GoodsID = @GoodId and Inventory.SalesID = @ID;");
+
+            return sqllist;
+        }
+    }
+}

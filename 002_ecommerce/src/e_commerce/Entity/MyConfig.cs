@@ -1,0 +1,8 @@
+namespace Entity
+{
+    public class MyConfig
+    {
+        public string Key { get; set; }
+        public string Value { get; set; }
+    }
+}
