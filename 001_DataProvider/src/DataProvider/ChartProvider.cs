@@ -184,10 +184,10 @@ namespace DataProvider
             foreach (DataRow dataRow in dataTable.Rows)
             {
                 MyGoodsProfit o = new MyGoodsProfit();
-                o.SalesProfitTotal = Convert.ToDecimal(dataRow["total"]);
+                o.ProfitTotal = Convert.ToDouble(dataRow["total"]);
                 entrys.Add(o);
             }
-            entrys.Sort((o1, o2) => o2.SalesProfitTotal.CompareTo(o1.SalesProfitTotal));
+            entrys.Sort((o1, o2) => o2.ProfitTotal.CompareTo(o1.ProfitTotal));
 
             return entrys;
         }

@@ -68,10 +68,10 @@ namespace DataProvider
                     paras.Add(new SQLiteParameter("@Name", string.Format("%{0}%", filter.Name)));
                 }
 
-                if (!String.IsNullOrEmpty(filter.Category))
+                if (!String.IsNullOrEmpty(filter.CategoryName))
                 {
                     where += " and CategoryName = @CategoryName";
-                    paras.Add(new SQLiteParameter("@CategoryName", filter.Category));
+                    paras.Add(new SQLiteParameter("@CategoryName", filter.CategoryName));
                 }
 
                 //key索引
@@ -160,11 +160,11 @@ namespace DataProvider
                 entry.TimeModi = Convert.ToDateTime(dr["TimeModi"]);
             }
             entry.Name = dr["Name"].ToString();
-            entry.Price = Convert.ToDecimal(dr["Price"]);
+            entry.Price = Convert.ToDouble(dr["Price"]);
             //数量要转成有符号的，一旦接近0，他就会振荡。
-            entry.Num = Convert.ToInt32(dr["Num"]);
+            entry.Inventory = Convert.ToInt32(dr["Num"]);
             entry.Code = dr["Code"].ToString();
-            entry.LowerLimit = Convert.ToInt32(dr["LowerLimit"]);
+            entry.InventoryMin = Convert.ToInt32(dr["LowerLimit"]);
             return entry;
         }
 
@@ -195,9 +195,9 @@ namespace DataProvider
                 new SQLiteParameter("@contactid", entry.ContactID),
                 new SQLiteParameter("@name", entry.Name),
                 new SQLiteParameter("@price", entry.Price),
-                new SQLiteParameter("@Num", entry.Num),
+                new SQLiteParameter("@Num", entry.Inventory),
                 new SQLiteParameter("@timecrea", entry.TimeCrea),
-                new SQLiteParameter("@LowerLimit", entry.LowerLimit));
+                new SQLiteParameter("@LowerLimit", entry.InventoryMin));
             return row > 0;
         }
         public static bool Update(MyGoods entry)
@@ -211,10 +211,10 @@ namespace DataProvider
                 new SQLiteParameter("@contactid", entry.ContactID),
                 new SQLiteParameter("@name", entry.Name),
                 new SQLiteParameter("@price", entry.Price),
-                new SQLiteParameter("@Num", entry.Num),
+                new SQLiteParameter("@Num", entry.Inventory),
                 new SQLiteParameter("@timemodi", entry.TimeModi),
                 new SQLiteParameter("@ID", entry.ID),
-                new SQLiteParameter("@LowerLimit", entry.LowerLimit));
+                new SQLiteParameter("@LowerLimit", entry.InventoryMin));
             return rw > 0;
         }
         public static bool Delete(string id)

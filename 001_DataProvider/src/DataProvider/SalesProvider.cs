@@ -102,7 +102,7 @@ namespace DataProvider
             }
             if (dr["TimeSales"] != DBNull.Value)
             {
-                entry.TimeSales = DateTime.Parse(dr["TimeSales"].ToString());
+                entry.Date = DateTime.Parse(dr["TimeSales"].ToString());
             }
             if (dr["TimeCrea"] != DBNull.Value)
             {
@@ -132,7 +132,7 @@ namespace DataProvider
             var row = DBHelper.helper.ExecuteNonQuery
                 (ins,
                 new SQLiteParameter("@sales_addr", sales.SalesAddress),
-                new SQLiteParameter("@time_sales", sales.TimeSales),
+                new SQLiteParameter("@time_sales", sales.Date),
                 new SQLiteParameter("@time_crea", sales.TimeCrea));
                 if (row > 0)
             {

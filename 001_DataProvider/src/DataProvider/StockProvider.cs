@@ -111,7 +111,7 @@ namespace DataProvider
             }
             if (dr["TimeStock"] != DBNull.Value)
             {
-                entry.TimeStock = DateTime.Parse(dr["TimeStock"].ToString());
+                entry.Date = DateTime.Parse(dr["TimeStock"].ToString());
             }
             if (dr["TimeCrea"] != DBNull.Value)
             {
@@ -127,7 +127,7 @@ namespace DataProvider
             string ins = "insert into Stock(TimeStock,TimeCrea) values(@time_stock,@time_crea);";
             var row = DBHelper.helper.ExecuteNonQuery
                 (ins,
-                new SQLiteParameter("@time_stock", stock.TimeStock),
+                new SQLiteParameter("@time_stock", stock.Date),
                 new SQLiteParameter("@time_crea", stock.TimeCrea));
             return row > 0;
         }

@@ -1,8 +1,10 @@
+using System;
+
 namespace Entity
 {
     public class MyContact
     {
-        public string Id { get; set; }
+        public string ID { get; set; }
         public string Name { get; set; }
         public MyContactCate Cate { get; set; }
         public string Sex { get; set; }
@@ -13,5 +15,9 @@ namespace Entity
         public string Email { get; set; }
         public string Address { get; set; }
         public string Remark { get; set; }
+        public string CateID { get; set; }
+        public string Code { get; set; }
+        public DateTime TimeModi { get; set; }
+        public DateTime TimeCrea { get; set; }
     }
 }

@@ -10,7 +10,7 @@ namespace Entity
         /// <summary>
         /// 编号
         /// </summary>
-        public string Id { get; set; }
+        public string ID { get; set; }
         /// <summary>
         /// 商品
         /// </summary>
@@ -47,5 +47,10 @@ namespace Entity
         /// 操作员
         /// </summary>
         public string Operator { get; set; }
+        public string Name { get; set; }
+        public string SalesAddress { get; set; }
+        public decimal Discount { get; set; }
+        public decimal BusinessExpenses { get; set; }
+        public DateTime TimeCrea { get; set; }
     }
 }

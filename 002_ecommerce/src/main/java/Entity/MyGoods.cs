@@ -1,6 +1,8 @@
+using System;
+
 namespace Entity {
 	public class MyGoods {
-		public string Id { get; set; }
+		public string ID { get; set; }
 		public string Name { get; set; }
 		public string Code { get; set; }
 		public MyGoodsCate Cate { get; set; }
@@ -18,5 +20,11 @@ namespace Entity {
 		public double SumStockTotal { get; set; }
 		public int SumSalesCount { get; set; }
 		public double SumSalesTotal { get; set; }
+		public string ContactID { get; set; }
+		public string CategoryID { get; set; }
+		public string CategoryName { get; set; }
+		public string Contact { get; set; }
+		public DateTime TimeModi { get; set; }
+		public DateTime TimeCrea { get; set; }
 	}
 }

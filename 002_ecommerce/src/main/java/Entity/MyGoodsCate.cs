@@ -1,6 +1,6 @@
 namespace Entity {
 	public class MyGoodsCate {
-		public string Id { get; set; }
+		public string ID { get; set; }
 		public string Name { get; set; }
 		public MyGoodsCate Parent { get; set; }
 	}

@@ -2,7 +2,7 @@ using System;
 
 namespace Entity {
 	public class MyStock {
-		public string Id { get; set; }
+		public string ID { get; set; }
 		public MyGoods Goods { get; set; }
 		public double Price { get; set; }
 		public int Count { get; set; }
@@ -12,5 +12,8 @@ namespace Entity {
 		public string Contact { get; set; }
 		public string Remark { get; set; }
 		public string Operator { get; set; }
+		public string Name { get; set; }
+		public string Address { get; set; }
+		public DateTime TimeCrea { get; set; }
 	}
 }
