@@ -86,7 +86,7 @@ namespace DataProvider
                 return Insert(entry);
             }
             string upt = "update Category set Name = @Name where ID=@ID ;";
-            var row = DBHelper.helper.ExecuteNonQuery(upt, new SQLiteParameter("@name", entry.Name), new SQLiteParameter("@ID", entry.ID));
+            var row = DBHelper.helper.ExecuteNonQuery(upt, new SQLiteParameter("@Name", entry.Name), new SQLiteParameter("@ID", entry.ID));
             return row > 0;
         }
         public static bool Delete(MyContactCate entry)

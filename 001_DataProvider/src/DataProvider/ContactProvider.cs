@@ -100,13 +100,14 @@ namespace DataProvider
                 }
             }
 
-            string ins = "insert into Contact(ID,Name,TimeCrea,CateID) values(@id,@name,@timecrea,@cateid);";
+            string ins = "insert into Contact(ID,Name,TimeCrea,CateID,Code) values(@id,@name,@timecrea,@cateid,@code);";
             var row = DBHelper.helper.ExecuteNonQuery
                 (ins,
                 new SQLiteParameter("@id", entry.ID),
                 new SQLiteParameter("@name", entry.Name),
                 new SQLiteParameter("@timecrea", entry.TimeCrea),
-                new SQLiteParameter("@cateid", entry.CateID));
+                new SQLiteParameter("@cateid", entry.CateID),
+                new SQLiteParameter("@code", entry.Code));
             return row > 0;
         }
 
@@ -115,14 +116,15 @@ namespace DataProvider
             entry.TimeModi = DateTime.Now;
             DBHelper.helper.Open();
             Console.WriteLine(entry.Name + ":" + entry.TimeModi);
-            string upt = "update Contact set Name = @name,TimeModi = @timemodi where ID = @ID ;";
+            string upt = "update Contact set Name = @name,CateID = @cateid,Code = @code,TimeModi = @timemodi where ID = @ID ;";
             var rw = DBHelper.helper.ExecuteNonQuery
                 (upt,
                 new SQLiteParameter("@name", entry.Name),
+                new SQLiteParameter("@cateid", entry.CateID),
+                new SQLiteParameter("@code", entry.Code),
                 new SQLiteParameter("@timemodi", entry.TimeModi),
                 new SQLiteParameter("@ID", entry.ID));
             Console.WriteLine("Update:"+rw);
-            DBHelper.helper.Close();
             return rw > 0;
         }
 

@@ -75,7 +75,7 @@ namespace DataProvider
         {
             string upt = "update Category set Name = @Name where ID = @ID ";
             var row = DBHelper.helper.ExecuteNonQuery
-                (upt, new SQLiteParameter("@name", entry.Name), new SQLiteParameter("@ID", entry.ID));
+                (upt, new SQLiteParameter("@Name", entry.Name), new SQLiteParameter("@ID", entry.ID));
             return row > 0;
         }
         public static bool Delete(MyGoodsCate entry)

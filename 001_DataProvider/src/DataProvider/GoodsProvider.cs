@@ -15,7 +15,7 @@ namespace DataProvider
     {
         public static int GetCount()
         {
-           return 0;
+           return Convert.ToInt32(DBHelper.helper.ExecuteScalar("select count(*) from Goods"));
         }
         public static MyGoods GetOne(MyGoods filter)
         {
@@ -77,7 +77,7 @@ namespace DataProvider
                 //key索引
                 if (!String.IsNullOrEmpty(filter.ID))
                 {
-                    where += " and ID = @id";
+                    where += " and ID = @ID";
                     paras.Add(new SQLiteParameter("@ID", filter.ID));
                 }
             }
@@ -110,7 +110,7 @@ namespace DataProvider
                 //key索引
                 if (!String.IsNullOrEmpty(filter.ID))
                 {
-                    where += " and ID like @id";
+                    where += " and ID like @ID";
                     paras.Add(new SQLiteParameter("@ID", string.Format("%{0}%", filter.ID)));
                 }
             }
@@ -134,7 +134,7 @@ namespace DataProvider
 
         private static List<MyGoods> GetList(string where, List<SQLiteParameter> paras, int count)
         {
-            string sql = "select * from Goods " +
+            string sql = "select * from GoodsView " +
                 ((!string.IsNullOrEmpty(where)) ? " where 1=1 " + where : "")
                  + " limit " + (count > 0 ? count : -1).ToString();
             Console.WriteLine(sql);
@@ -170,7 +170,7 @@ namespace DataProvider
 
         public static bool Insert(MyGoods entry)
         {
-            var _id = DBHelper.helper.ExecuteScalar("SELECT MAX(ID) FROM Goods WHERE LENGTH(ID) = 8 ");
+            var _id = DBHelper.helper.ExecuteScalar("SELECT MAX(SUBSTR(ID, 1, 8)) FROM Goods");
             string id;
             entry.TimeCrea = DateTime.Now;
             if (_id == null || _id == DBNull.Value)
@@ -188,11 +188,13 @@ namespace DataProvider
 
             }
 
-            string ins = "insert into Goods(ID,ContactID,Name,Price,Num,TimeCrea,LowerLimit) values(@id,@contactid,@name,@price,@Num,@timecrea,@LowerLimit);";
+            string ins = "insert into Goods(ID,ContactID,CategoryID,Code,Name,Price,Num,TimeCrea,LowerLimit) values(@id,@contactid,@categoryid,@code,@name,@price,@Num,@timecrea,@LowerLimit);";
             var row = DBHelper.helper.ExecuteNonQuery
                 (ins,
                 new SQLiteParameter("@id", entry.ID),
                 new SQLiteParameter("@contactid", entry.ContactID),
+                new SQLiteParameter("@categoryid", entry.CategoryID),
+                new SQLiteParameter("@code", entry.Code),
                 new SQLiteParameter("@name", entry.Name),
                 new SQLiteParameter("@price", entry.Price),
                 new SQLiteParameter("@Num", entry.Inventory),
@@ -205,10 +207,12 @@ namespace DataProvider
             entry.TimeModi = DateTime.Now;
 
             Console.WriteLine("Name", entry.Name);
-            string upt = "update Goods set  ContactID = @contactid,Name = @name,Price = @price,Num = @Num,TimeModi = @timemodi,LowerLimit = @LowerLimit where ID = @ID;";
+            string upt = "update Goods set  ContactID = @contactid,CategoryID = @categoryid,Code = @code,Name = @name,Price = @price,Num = @Num,TimeModi = @timemodi,LowerLimit = @LowerLimit where ID = @ID;";
             var rw = DBHelper.helper.ExecuteNonQuery
                 (upt,
                 new SQLiteParameter("@contactid", entry.ContactID),
+                new SQLiteParameter("@categoryid", entry.CategoryID),
+                new SQLiteParameter("@code", entry.Code),
                 new SQLiteParameter("@name", entry.Name),
                 new SQLiteParameter("@price", entry.Price),
                 new SQLiteParameter("@Num", entry.Inventory),

@@ -25,7 +25,7 @@ namespace DataProvider
         /// </summary>
         internal static string CreateAndInitBookDatabase =
 "CREATE TABLE [Category] (" +
-"  [ID] int(20) NOT NULL," +
+"  [ID] integer NOT NULL," +
 "  [Name] nvarchar(255) NULL," +
 "  PRIMARY KEY ([ID]));" +
 "" +
@@ -53,6 +53,11 @@ namespace DataProvider
 "  [LowerLimit] int(10) NULL," +
 "  PRIMARY KEY ([ID])," +
 "  CONSTRAINT [ContactID] FOREIGN KEY ([ContactID]) REFERENCES [Contact] ([ID]) ON DELETE CASCADE);" +
+"" +
+"CREATE VIEW [GoodsView] AS" +
+"  SELECT [Goods].*, [Contact].[Name] AS [ContactName], [Category].[Name] AS [CategoryName] FROM [Goods]" +
+"  LEFT JOIN [Contact] ON [Contact].[ID] = [Goods].[ContactID]" +
+"  LEFT JOIN [Category] ON [Category].[ID] = [Goods].[CategoryID];" +
 "" +
 "CREATE TABLE [Inventory] (" +
 "  [GoodsID] nvarchar(20) NOT NULL," +
