@@ -51,6 +51,7 @@ namespace DataProvider
 "  [Num] int NOT NULL," +
 "  [Code] nvarchar(255) NULL," +
 "  [LowerLimit] int(10) NULL," +
+"  [UnitPrice] decimal(10,2) NULL," +
 "  PRIMARY KEY ([ID])," +
 "  CONSTRAINT [ContactID] FOREIGN KEY ([ContactID]) REFERENCES [Contact] ([ID]) ON DELETE CASCADE);" +
 "" +
@@ -60,27 +61,37 @@ namespace DataProvider
 "  LEFT JOIN [Category] ON [Category].[ID] = [Goods].[CategoryID];" +
 "" +
 "CREATE TABLE [Inventory] (" +
+"  [ID] integer NOT NULL," +
+"  [SalesID] integer NULL," +
 "  [GoodsID] nvarchar(20) NOT NULL," +
 "  [TimeCrea] datetime NOT NULL," +
 "  [Number] int(10) NULL," +
 "  [NumberInventory] int(10) NULL," +
 "  [Price] decimal(10, 2) NULL," +
 "  [SN] nvarchar(20) NOT NULL," +
-"  PRIMARY KEY ([GoodsID],[TimeCrea])," +
+"  PRIMARY KEY ([ID])," +
 "  CONSTRAINT [GoodsID] FOREIGN KEY ([GoodsID]) REFERENCES [Goods] ([ID]) ON DELETE CASCADE);" +
 "" +
 "CREATE TABLE [Sales] (" +
-"  [ID] nvarchar(20) NOT NULL," +
+"  [ID] integer NOT NULL," +
+"  [Name] nvarchar(255) NULL," +
 "  [TimeSales] datetime NULL," +
 "  [TimeCrea] datetime NULL," +
 "  [SalesAddress] nvarchar(255) NULL," +
 "  [Discount] decimal(10,2) NULL," +
 "  [BusinessExpenses] decimal(10,2) NULL," +
+"  [UnitPrice] decimal(10,2) NULL," +
+"  [PriceTotal] decimal(10,2) NULL," +
+"  [PriceInventory] decimal(10,2) NULL," +
+"  [CaculatedProfit] decimal(10,2) NULL," +
+"  [CaculatedProfitTotal] decimal(10,2) NULL," +
 "  PRIMARY KEY ([ID]));" +
 "" +
 "" +
 "CREATE TABLE [Stock] (" +
-"  [ID] nvarchar(20) NOT NULL," +
+"  [ID] integer NOT NULL," +
+"  [Name] nvarchar(255) NULL," +
+"  [Address] nvarchar(255) NULL," +
 "  [TimeStock] datetime NULL," +
 "  [TimeCrea] datetime NULL," +
 "  PRIMARY KEY ([ID]));" +

@@ -12,7 +12,7 @@ namespace DataProvider
     {
         public static int GetCount()
         {
-          return 0;  
+          return Convert.ToInt32(DBHelper.helper.ExecuteScalar("select count(*) from Sales"));
         }
         public static MySales GetOne(MySales filter)
         {
@@ -112,6 +112,18 @@ namespace DataProvider
             {
                 entry.SalesAddress = dr["SalesAddress"].ToString();
             }
+            if (dr["Name"] != DBNull.Value)
+            {
+                entry.Name = dr["Name"].ToString();
+            }
+            if (dr["UnitPrice"] != DBNull.Value)
+            {
+                entry.Price = Convert.ToDouble(dr["UnitPrice"]);
+            }
+            if (dr["PriceTotal"] != DBNull.Value)
+            {
+                entry.Total = Convert.ToDouble(dr["PriceTotal"]);
+            }
             if (dr["Discount"] != DBNull.Value)
             {
                 entry.Discount = decimal.Parse(dr["Discount"] == null ? "0" : dr["Discount"].ToString());
@@ -128,10 +140,15 @@ namespace DataProvider
             if (GetOne(sales) != null) return false;
 
             sales.TimeCrea = DateTime.Now;
-            string ins = "insert into Sales(TimeSales,SalesAddress,TimeCrea) values(@time_sales,@sales_addr,@time_crea);";
+            string ins = "insert into Sales(TimeSales,Name,SalesAddress,Discount,BusinessExpenses,UnitPrice,PriceTotal,TimeCrea) values(@time_sales,@name,@sales_addr,@discount,@business_expenses,@unit_price,@price_total,@time_crea);";
             var row = DBHelper.helper.ExecuteNonQuery
                 (ins,
+                new SQLiteParameter("@name", sales.Name),
                 new SQLiteParameter("@sales_addr", sales.SalesAddress),
+                new SQLiteParameter("@discount", sales.Discount),
+                new SQLiteParameter("@business_expenses", sales.BusinessExpenses),
+                new SQLiteParameter("@unit_price", sales.Price),
+                new SQLiteParameter("@price_total", sales.Total),
                 new SQLiteParameter("@time_sales", sales.Date),
                 new SQLiteParameter("@time_crea", sales.TimeCrea));
                 if (row > 0)
@@ -155,7 +172,7 @@ namespace DataProvider
             foreach (var goodid in goodidList)
             {
                 DBHelper.helper.ExecuteTransaction(GetSQLForUpdateSalesInventory(goodid),
-                    new SQLiteParameter("@GoodID", goodid),
+                    new SQLiteParameter("@GoodId", goodid),
                     new SQLiteParameter("@ID", sales.ID)
                        );
             }
@@ -167,16 +184,16 @@ namespace DataProvider
         {
             List<string> sqllist = new List<string>();
             sqllist.Add(@"update Goods set UnitPrice =
-			(select sum(UnitPrice * Num) from Inventory where GoodsID = @GoodId and ID !=( select Inventory.ID from Inventory,Sales where Inventory.SalesID = Sales.ID and Sales.ID = @ID ) )/
-			(select sum(Num)from Inventory where GoodsID = @GoodId and ID !=( select Inventory.ID from Inventory,Sales where Inventory.SalesID = Sales.ID and Sales.ID = @ID ) )
+			(select sum(Price * Number) from Inventory where GoodsID = @GoodId and ID not in ( select Inventory.ID from Inventory,Sales where Inventory.SalesID = Sales.ID and Sales.ID = @ID ) )/
+			(select sum(Number)from Inventory where GoodsID = @GoodId and ID not in ( select Inventory.ID from Inventory,Sales where Inventory.SalesID = Sales.ID and Sales.ID = @ID ) )
 			where Goods.ID = @GoodId;");
             sqllist.Add(@"update Goods set Num =(select 
-		case when sum(Num) is not null then  sum(Num)
+		case when sum(Number) is not null then  sum(Number)
 		else 0
 		end
-		 from Inventory where GoodsID = @GoodId and ID !=(
+		 from Inventory where GoodsID = @GoodId and ID not in (
 		select Inventory.ID from Inventory,Sales where Inventory.SalesID = Sales.ID and Sales.ID = @ID )
-		)where Goods.ID = @GoodID;");
+		)where Goods.ID = @GoodId;");
             sqllist.Add("DELETE FROM Inventory WHERE Inventory.GoodsID = @GoodId and Inventory.SalesID = @ID;");
 
             return sqllist;

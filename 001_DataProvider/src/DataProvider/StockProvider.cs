@@ -15,7 +15,7 @@ namespace DataProvider
     {
         public static int GetCount()
         {
-          return 0;  
+          return Convert.ToInt32(DBHelper.helper.ExecuteScalar("select count(*) from Stock"));
         }
         public static MyStock GetOne(MyStock filter)
         {
@@ -75,7 +75,7 @@ namespace DataProvider
                 //key索引
                 if (!String.IsNullOrEmpty(filter.ID))
                 {
-                    where += " and ID = @id";
+                    where += " and ID = @ID";
                     paras.Add(new SQLiteParameter("@ID", filter.ID));
                 }
             }
@@ -96,7 +96,7 @@ namespace DataProvider
                 //key索引
                 if (!String.IsNullOrEmpty(filter.ID))
                 {
-                    where += " and ID = @id";
+                    where += " and ID = @ID";
                     paras.Add(new SQLiteParameter("@ID", filter.ID));
                 }
             }
@@ -117,6 +117,14 @@ namespace DataProvider
             {
                 entry.TimeCrea = DateTime.Parse(dr["TimeCrea"].ToString());
             }
+            if (dr["Name"] != DBNull.Value)
+            {
+                entry.Name = dr["Name"].ToString();
+            }
+            if (dr["Address"] != DBNull.Value)
+            {
+                entry.Address = dr["Address"].ToString();
+            }
 
             return entry;
         }
@@ -124,9 +132,11 @@ namespace DataProvider
         public static bool Insert(MyStock stock)
         {
             stock.TimeCrea = DateTime.Now;
-            string ins = "insert into Stock(TimeStock,TimeCrea) values(@time_stock,@time_crea);";
+            string ins = "insert into Stock(TimeStock,Name,Address,TimeCrea) values(@time_stock,@name,@addr,@time_crea);";
             var row = DBHelper.helper.ExecuteNonQuery
                 (ins,
+                new SQLiteParameter("@name", stock.Name),
+                new SQLiteParameter("@addr", stock.Address),
                 new SQLiteParameter("@time_stock", stock.Date),
                 new SQLiteParameter("@time_crea", stock.TimeCrea));
             return row > 0;
@@ -146,7 +156,7 @@ namespace DataProvider
             foreach (var goodid in goodidList)
             {
                 DBHelper.helper.ExecuteTransaction(GetSQLForUpdateStockInventory(goodid),
-                    new SQLiteParameter("@GoodID", goodid),
+                    new SQLiteParameter("@GoodId", goodid),
                     new SQLiteParameter("@ID", stock.ID)
                        );
             }
@@ -159,16 +169,16 @@ namespace DataProvider
         {
             List<string> sqllist = new List<string>();
             sqllist.Add(@"update Goods set UnitPrice =
-			(select sum(UnitPrice * Num) from Inventory where GoodsID = @GoodId and ID !=( select Inventory.ID from Inventory,Sales where Inventory.SalesID = Sales.ID and Sales.ID = @ID ) )/
-			(select sum(Num)from Inventory where GoodsID = @GoodId and ID !=( select Inventory.ID from Inventory,Sales where Inventory.SalesID = Sales.ID and Sales.ID = @ID ) )
+			(select sum(Price * Number) from Inventory where GoodsID = @GoodId and ID not in ( select Inventory.ID from Inventory,Sales where Inventory.SalesID = Sales.ID and Sales.ID = @ID ) )/
+			(select sum(Number)from Inventory where GoodsID = @GoodId and ID not in ( select Inventory.ID from Inventory,Sales where Inventory.SalesID = Sales.ID and Sales.ID = @ID ) )
 			where Goods.ID = @GoodId;");
             sqllist.Add(@"update Goods set Num =(select 
-		case when sum(Num) is not null then  sum(Num)
+		case when sum(Number) is not null then  sum(Number)
 		else 0
 		end
-		 from Inventory where GoodsID = @GoodId and ID !=(
+		 from Inventory where GoodsID = @GoodId and ID not in (
 		select Inventory.ID from Inventory,Sales where Inventory.SalesID = Sales.ID and Sales.ID = @ID )
-		)where Goods.ID = @GoodID;");
+		)where Goods.ID = @GoodId;");
             sqllist.Add("DELETE FROM Inventory WHERE Inventory.GoodsID = @GoodId and Inventory.SalesID = @ID;");
 
             return sqllist;
