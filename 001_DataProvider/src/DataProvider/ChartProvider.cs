@@ -47,13 +47,35 @@ namespace DataProvider
                 new SQLiteParameter("@strF", strF)
             };
             string strSQL =
-            "  SELECT strf(TimeSales, @strF) as SalePeriod,  sum(UnitPrice) as UnitPrice,sum(Discount) as Discount,sum(PriceTotal) as PriceTotal,sum(PriceInventory) as PriceInventory,sum(CaculatedProfit) as CaculatedProfit,sum(BusinessExpenses) as BusinessExpenses,sum(CaculatedProfitTotal)as CaculatedProfitTotal, event.timeEvent as StockPeriod,(SELECT sum(IC.Number * IC.Price) FROM Inventory as IC ) as InventoryTotal  from sales left join (select strf(Sales.TimeSales,@strF) as timeEvent,sum(inventory.price * inventory.number) as InventoryTotal from sales left join inventory on inventory.salesid = sales.id where sales.TimeSales >= @TimeStart and sales.TimeSales <= @TimeEnd  group by strf(Sales.TimeSales,@strF) ) as event on strf(Sales.TimeSales,@strF) = event.timeEvent group by strf(TimeSales,@strF);";
+            "  SELECT strftime(@strF, TimeSales) as SalePeriod,  sum(UnitPrice) as UnitPrice,sum(Discount) as Discount,sum(PriceTotal) as PriceTotal,sum(PriceInventory) as PriceInventory,sum(CaculatedProfit) as CaculatedProfit,sum(BusinessExpenses) as BusinessExpenses,sum(CaculatedProfitTotal)as CaculatedProfitTotal, event.timeEvent as StockPeriod,(SELECT sum(IC.Number * IC.Price) FROM Inventory as IC ) as InventoryTotal  from sales left join (select strftime(@strF, Sales.TimeSales) as timeEvent,sum(inventory.price * inventory.number) as InventoryTotal from sales left join inventory on inventory.salesid = sales.id where sales.TimeSales >= @TimeStart and sales.TimeSales <= @TimeEnd  group by strftime(@strF, Sales.TimeSales) ) as event on strftime(@strF, Sales.TimeSales) = event.timeEvent group by strftime(@strF, TimeSales);";
             return DBHelper.helper.ExecuteDataTable(strSQL, paras);
         }
 
+        /// <summary>
+        /// 按期间的折线图：起始到截至的每个期间一行，没有销售的期间只有 SalePeriod
+        /// </summary>
         public static DataTable ChartByPeriod(string timeType, DateTime timeStart, DateTime timeEnd)
         {
-            return null;
+            string strF;
+            ArrayList arrayPeriod;
+            getStrFANDPeriod(timeType, timeStart, timeEnd, out strF, out arrayPeriod);
+            DataTable chart = ChartLine(timeType, timeStart, timeEnd);
+            DataTable chartByPeriod = chart.Clone();
+            foreach (string period in arrayPeriod)
+            {
+                DataRow row = chart.Rows.Cast<DataRow>().FirstOrDefault(r => period.Equals(r["SalePeriod"].ToString()));
+                if (row != null)
+                {
+                    chartByPeriod.ImportRow(row);
+                }
+                else
+                {
+                    row = chartByPeriod.NewRow();
+                    row["SalePeriod"] = period;
+                    chartByPeriod.Rows.Add(row);
+                }
+            }
+            return chartByPeriod;
         }
 
         #endregion
@@ -117,7 +139,7 @@ namespace DataProvider
         /// <returns>[name,price] name:书名,price:销售总额</returns>
         public static DataTable TopSaleTotal(DateTime start, DateTime end, int count = 10)
         {
-            string strSQL = "SELECT Goods.Name,sum( Inventory.Number * Price ) as total FROM Goods,Sales,Inventory WHERE goods.ID = inventory.GoodsID and sales.ID = inventory.SalesID and sales.TimeSales >= @TimeStart and sales.TimeSales <= @TimeEnd GROUP BY goods.Name ORDER BY sum( Inventory.Number * Price ) desc,goods.Name LIMIT @Count";
+            string strSQL = "SELECT Goods.Name,sum( Inventory.Number * Inventory.Price ) as total FROM Goods,Sales,Inventory WHERE goods.ID = inventory.GoodsID and sales.ID = inventory.SalesID and sales.TimeSales >= @TimeStart and sales.TimeSales <= @TimeEnd GROUP BY goods.Name ORDER BY sum( Inventory.Number * Inventory.Price ) desc,goods.Name LIMIT @Count";
             SQLiteParameter[] paras = new SQLiteParameter[] { 
                 new SQLiteParameter("@TimeStart", start),
                 new SQLiteParameter("@TimeEnd", end),
@@ -136,7 +158,7 @@ namespace DataProvider
         /// <returns>[name,price] name:书名,price:销售总额</returns>
         public static DataTable TopStockTotal(DateTime start, DateTime end, int count = 10)
         {
-            string strSQL = "select g.Name,sum(i.num * i.price) as price from Goods as g,Sales as s,Inventory as i where g.ID = i.GoodsID and s.ID = i.SalesID and s.TimeSales >= @TimeStart and s.TimeSales <= @TimeEnd group by g.Name order by sum(i.num * i.price),g.Name LIMIT @count";
+            string strSQL = "select g.Name,sum(i.Number * i.price) as price from Goods as g,Sales as s,Inventory as i where g.ID = i.GoodsID and s.ID = i.SalesID and s.TimeSales >= @TimeStart and s.TimeSales <= @TimeEnd group by g.Name order by sum(i.Number * i.price),g.Name LIMIT @Count";
             SQLiteParameter[] paras = new SQLiteParameter[] { 
                 new SQLiteParameter("@TimeStart", start),
                 new SQLiteParameter("@TimeEnd", end),
@@ -173,7 +195,7 @@ namespace DataProvider
                 paras.Add(new SQLiteParameter("@CateName", cate.Name));
             }
 
-            string sel = "SELECT  c.Name as Category, sum( s.UnitPrice - (g.Price * i.Num) ) as total " +
+            string sel = "SELECT  c.Name as Category, sum( s.UnitPrice - (g.Price * i.Number) ) as total " +
                 "FROM Category as c, Sales as s, Inventory as i, Goods as g " +
                 "where g.CategoryID = c.ID and s.ID = i.SalesID and g.ID = i.GoodsID " +
                 where +
@@ -184,6 +206,7 @@ namespace DataProvider
             foreach (DataRow dataRow in dataTable.Rows)
             {
                 MyGoodsProfit o = new MyGoodsProfit();
+                o.Name = dataRow["Category"].ToString();
                 o.ProfitTotal = Convert.ToDouble(dataRow["total"]);
                 entrys.Add(o);
             }
