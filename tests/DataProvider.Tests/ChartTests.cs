@@ -36,10 +36,10 @@ namespace DataProvider.Tests
             foreach (var line in lines) SalesTests.AddLine(salesID, line.goods.ID, line.number, line.price);
         }
 
-        private static object[] Row(DataTable table, string period, params string[] columns)
+        private static double[] Row(DataTable table, string period, params string[] columns)
         {
             DataRow row = table.Rows.Cast<DataRow>().Single(r => r["SalePeriod"].ToString() == period);
-            return columns.Select(c => row[c] == DBNull.Value ? null : (object)Convert.ToDouble(row[c])).ToArray();
+            return columns.Select(c => Convert.ToDouble(row[c])).ToArray();
         }
 
         private static string[] Column(DataTable table, string column)
@@ -52,13 +52,13 @@ namespace DataProvider.Tests
         {
             string[] sums = { "UnitPrice", "Discount", "PriceTotal", "BusinessExpenses", "InventoryTotal" };
             DataTable byMonth = ChartProvider.ChartLine("M", start, end);
-            Assert.Equal(new object[] { 150.0, 5.0, 145.0, 3.0, 199.0 }, Row(byMonth, "2026-03", sums));
-            Assert.Equal(new object[] { 30.0, 2.0, 28.0, 0.0, 199.0 }, Row(byMonth, "2026-04", sums));
+            Assert.Equal(new[] { 150.0, 5.0, 145.0, 3.0, 199.0 }, Row(byMonth, "2026-03", sums));
+            Assert.Equal(new[] { 30.0, 2.0, 28.0, 0.0, 199.0 }, Row(byMonth, "2026-04", sums));
             Assert.Equal(new[] { "2026-03", "2026-04", "" }, Column(byMonth, "StockPeriod"));
 
             DataTable byDay = ChartProvider.ChartLine("D", start, end);
-            Assert.Equal(new object[] { 100.0, 5.0, 95.0, 2.0, 199.0 }, Row(byDay, "2026-03-02", sums));
-            Assert.Equal(new object[] { 50.0, 0.0, 50.0, 1.0, 199.0 }, Row(byDay, "2026-03-18", sums));
+            Assert.Equal(new[] { 100.0, 5.0, 95.0, 2.0, 199.0 }, Row(byDay, "2026-03-02", sums));
+            Assert.Equal(new[] { 50.0, 0.0, 50.0, 1.0, 199.0 }, Row(byDay, "2026-03-18", sums));
         }
 
         [Fact]

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Entity;
 using Xunit;
@@ -24,7 +25,7 @@ namespace DataProvider.Tests
             Assert.True(GoodsProvider.Insert(new MyGoods { Name = "橡皮", ContactID = "0201", CategoryID = stationery, Price = 1, Inventory = 30, InventoryMin = 10 }));
         }
 
-        private static string[] Names(System.Collections.Generic.IEnumerable<MyGoods> goods)
+        private static string[] Names(IEnumerable<MyGoods> goods)
         {
             return goods.Select(g => g.Name).OrderBy(n => n).ToArray();
         }

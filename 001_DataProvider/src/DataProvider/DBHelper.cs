@@ -8,7 +8,7 @@ namespace DataProvider
     /// </summary>
     public class DBHelper
     {
-        public static string DbPath = Path.Combine(AppContext.BaseDirectory, "e_commerce.db");
+        public static readonly string DbPath = Path.Combine(AppContext.BaseDirectory, "e_commerce.db");
 
         private static SQLiteHelper _helper;
         public static SQLiteHelper helper
