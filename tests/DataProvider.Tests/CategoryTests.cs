@@ -42,10 +42,12 @@ namespace DataProvider.Tests
         }
 
         [Fact]
-        public void ContactCategoryUpdateOfAnUnknownIdInsertsIt()
+        public void ContactCategoryUpdateOfAnUnknownOrEmptyIdInsertsIt()
         {
             Assert.True(ContactCateProvider.Update(new MyContactCate { ID = "7", Name = "零售" }));
             Assert.Equal("零售", Assert.Single(ContactCateProvider.GetList(null)).Name);
+            Assert.True(ContactCateProvider.Update(new MyContactCate { ID = "", Name = "批发" }));
+            Assert.Equal(2, ContactCateProvider.GetList(null).Count);
         }
     }
 }

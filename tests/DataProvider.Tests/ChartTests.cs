@@ -54,7 +54,7 @@ namespace DataProvider.Tests
             DataTable byMonth = ChartProvider.ChartLine("M", start, end);
             Assert.Equal(new[] { 150.0, 5.0, 145.0, 3.0, 199.0 }, Row(byMonth, "2026-03", sums));
             Assert.Equal(new[] { 30.0, 2.0, 28.0, 0.0, 199.0 }, Row(byMonth, "2026-04", sums));
-            Assert.Equal(new[] { "2026-03", "2026-04", "" }, Column(byMonth, "StockPeriod"));
+            Assert.Equal(new[] { "2026-03", "2026-04" }, Column(byMonth, "StockPeriod"));
 
             DataTable byDay = ChartProvider.ChartLine("D", start, end);
             Assert.Equal(new[] { 100.0, 5.0, 95.0, 2.0, 199.0 }, Row(byDay, "2026-03-02", sums));
@@ -82,7 +82,9 @@ namespace DataProvider.Tests
         {
             Assert.Equal(new[] { "铅笔", "橡皮" }, Column(ChartProvider.TopSaleCount(start, end, 2), "Name"));
             Assert.Equal(new[] { "语文课本", "铅笔" }, Column(ChartProvider.TopSaleTotal(start, end, 2), "Name"));
-            Assert.Equal(new[] { "1", "3" }, Column(ChartProvider.TopStockCount(start, end, 2), "count"));
+            DataTable stockCount = ChartProvider.TopStockCount(start, end, 3);
+            Assert.Equal(new[] { "橡皮", "语文课本", "铅笔" }, Column(stockCount, "Name"));
+            Assert.Equal(new[] { "4", "4", "15" }, Column(stockCount, "count"));
             Assert.Equal(new[] { "橡皮", "铅笔" }, Column(ChartProvider.TopStockTotal(start, end, 2), "Name"));
         }
 

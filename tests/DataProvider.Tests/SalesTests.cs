@@ -40,22 +40,26 @@ namespace DataProvider.Tests
         }
 
         [Fact]
-        public void SaleAtAnAddressAlreadyRecordedIsRefused()
+        public void SaleOfTheSameNameAtAnAddressAlreadyRecordedIsRefused()
         {
             Assert.True(SalesProvider.Insert(Sale("张三", "北京路1号")));
             Assert.False(SalesProvider.Insert(Sale("张三", "北京路1号")));
-            Assert.Equal(1, SalesProvider.GetCount());
+            Assert.True(SalesProvider.Insert(Sale("张", "北京路1号")));
+            Assert.Equal(2, SalesProvider.GetCount());
         }
 
         [Fact]
-        public void UpdateKeepsTheSalesValues()
+        public void UpdateKeepsTheSalesValuesAndLines()
         {
             SalesProvider.Insert(Sale("张三", "北京路1号"));
             MySales sale = SalesProvider.GetOne(new MySales { SalesAddress = "北京路1号" });
+            GoodsProvider.Insert(new MyGoods { Name = "铅笔", Inventory = 0, InventoryMin = 0 });
+            AddLine(sale.ID, "01010101", 2, 10);
             sale.Total = 36;
             Assert.True(SalesProvider.Update(sale));
 
             MySales updated = Assert.Single(SalesProvider.GetList(null));
+            Assert.Single(InventoryProvider.GetList(new MyInventory { SalesID = updated.ID }));
             Assert.Equal(("张三", "北京路1号", 1.5m, 3m, 40.0, 36.0),
                 (updated.Name, updated.SalesAddress, updated.Discount, updated.BusinessExpenses, updated.Price, updated.Total));
         }

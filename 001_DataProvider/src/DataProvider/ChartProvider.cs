@@ -47,7 +47,7 @@ namespace DataProvider
                 new SQLiteParameter("@strF", strF)
             };
             string strSQL =
-            "  SELECT strftime(@strF, TimeSales) as SalePeriod,  sum(UnitPrice) as UnitPrice,sum(Discount) as Discount,sum(PriceTotal) as PriceTotal,sum(PriceInventory) as PriceInventory,sum(CaculatedProfit) as CaculatedProfit,sum(BusinessExpenses) as BusinessExpenses,sum(CaculatedProfitTotal)as CaculatedProfitTotal, event.timeEvent as StockPeriod,(SELECT sum(IC.Number * IC.Price) FROM Inventory as IC ) as InventoryTotal  from sales left join (select strftime(@strF, Sales.TimeSales) as timeEvent,sum(inventory.price * inventory.number) as InventoryTotal from sales left join inventory on inventory.salesid = sales.id where sales.TimeSales >= @TimeStart and sales.TimeSales <= @TimeEnd  group by strftime(@strF, Sales.TimeSales) ) as event on strftime(@strF, Sales.TimeSales) = event.timeEvent group by strftime(@strF, TimeSales);";
+            "  SELECT strftime(@strF, TimeSales) as SalePeriod,  sum(UnitPrice) as UnitPrice,sum(Discount) as Discount,sum(PriceTotal) as PriceTotal,sum(PriceInventory) as PriceInventory,sum(CaculatedProfit) as CaculatedProfit,sum(BusinessExpenses) as BusinessExpenses,sum(CaculatedProfitTotal)as CaculatedProfitTotal, event.timeEvent as StockPeriod,(SELECT sum(IC.Number * IC.Price) FROM Inventory as IC ) as InventoryTotal  from sales left join (select strftime(@strF, Sales.TimeSales) as timeEvent,sum(inventory.price * inventory.number) as InventoryTotal from sales left join inventory on inventory.salesid = sales.id where sales.TimeSales >= @TimeStart and sales.TimeSales <= @TimeEnd  group by strftime(@strF, Sales.TimeSales) ) as event on strftime(@strF, Sales.TimeSales) = event.timeEvent where sales.TimeSales >= @TimeStart and sales.TimeSales <= @TimeEnd group by strftime(@strF, TimeSales);";
             return DBHelper.helper.ExecuteDataTable(strSQL, paras);
         }
 
@@ -120,7 +120,7 @@ namespace DataProvider
         public static DataTable TopStockCount(DateTime start, DateTime end, int count = 10)
         {
             string strSQL =
-            "SELECT Goods.Name,Sum(Inventory.number) as count FROM Goods,Sales,Inventory WHERE goods.ID = inventory.GoodsID and sales.ID = inventory.SalesID and sales.TimeSales >= @TimeStart and sales.TimeSales <= @TimeEnd GROUP BY goods.Name,sales.TimeSales ORDER BY count,goods.Name LIMIT @Count ;";
+            "SELECT Goods.Name,Sum(Inventory.number) as count FROM Goods,Sales,Inventory WHERE goods.ID = inventory.GoodsID and sales.ID = inventory.SalesID and sales.TimeSales >= @TimeStart and sales.TimeSales <= @TimeEnd GROUP BY goods.Name ORDER BY count,goods.Name LIMIT @Count ;";
             
             SQLiteParameter[] paras = new SQLiteParameter[] { 
                 new SQLiteParameter("@TimeStart", start),

@@ -81,7 +81,7 @@ namespace DataProvider
         }
         public static bool Update(MyContactCate entry)
         {
-            if (GetOne(new MyContactCate() { ID = entry.ID }) == null)
+            if (string.IsNullOrEmpty(entry.ID) || GetOne(new MyContactCate() { ID = entry.ID }) == null)
             {
                 return Insert(entry);
             }

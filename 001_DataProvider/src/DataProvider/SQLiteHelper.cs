@@ -143,7 +143,7 @@ namespace DataProvider
                     catch (Exception)
                     {
                         tran.Rollback();
-                        rows = 0;
+                        throw;
                     }
                 }
                 return rows;

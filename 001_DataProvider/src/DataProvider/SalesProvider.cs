@@ -137,7 +137,7 @@ namespace DataProvider
 
         public static bool Insert(MySales sales)
         {
-            if (GetOne(sales) != null) return false;
+            if (GetList(sales).Exists(o => o.Name == sales.Name)) return false;
 
             sales.TimeCrea = DateTime.Now;
             string ins = "insert into Sales(TimeSales,Name,SalesAddress,Discount,BusinessExpenses,UnitPrice,PriceTotal,TimeCrea) values(@time_sales,@name,@sales_addr,@discount,@business_expenses,@unit_price,@price_total,@time_crea);";
@@ -159,11 +159,18 @@ namespace DataProvider
         }
         public static bool Update(MySales sales)
         {
-            if (Delete(sales))
-            {
-                return Insert(sales);
-            }
-            return false;
+            string upt = "update Sales set TimeSales = @time_sales,Name = @name,SalesAddress = @sales_addr,Discount = @discount,BusinessExpenses = @business_expenses,UnitPrice = @unit_price,PriceTotal = @price_total where ID = @ID;";
+            var row = DBHelper.helper.ExecuteNonQuery
+                (upt,
+                new SQLiteParameter("@name", sales.Name),
+                new SQLiteParameter("@sales_addr", sales.SalesAddress),
+                new SQLiteParameter("@discount", sales.Discount),
+                new SQLiteParameter("@business_expenses", sales.BusinessExpenses),
+                new SQLiteParameter("@unit_price", sales.Price),
+                new SQLiteParameter("@price_total", sales.Total),
+                new SQLiteParameter("@time_sales", sales.Date),
+                new SQLiteParameter("@ID", sales.ID));
+            return row > 0;
         }
         public static bool Delete(MySales sales)
         {

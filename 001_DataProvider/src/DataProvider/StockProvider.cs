@@ -143,11 +143,14 @@ namespace DataProvider
         }
         public static bool Update(MyStock stock)
         {
-            if (Delete(stock))
-            {
-                return Insert(stock);
-            }
-            return false;
+            string upt = "update Stock set TimeStock = @time_stock,Name = @name,Address = @addr where ID = @ID;";
+            var row = DBHelper.helper.ExecuteNonQuery
+                (upt,
+                new SQLiteParameter("@name", stock.Name),
+                new SQLiteParameter("@addr", stock.Address),
+                new SQLiteParameter("@time_stock", stock.Date),
+                new SQLiteParameter("@ID", stock.ID));
+            return row > 0;
         }
         public static bool Delete(MyStock stock)
         {
