@@ -110,7 +110,7 @@ namespace DataProvider
             {
 
                 int rows = 0;
-                Console.WriteLine("Transaction cmdText:" + string.Join("", cmdTextList.ToArray()));
+                Console.WriteLine("Transaction cmdText:" + string.Join("", cmdTextList));
                 using (SQLiteTransaction tran = conn.BeginTransaction())
                 {
                     try

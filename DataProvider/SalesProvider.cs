@@ -174,8 +174,8 @@ namespace DataProvider
         }
         public static bool Delete(MySales sales)
         {
-            var inventroyList = InventoryProvider.GetList(new MyInventory() { SalesID = sales.ID }).ToList();
-            var goodidList = (from one in inventroyList select one.GoodsID).ToList();
+            var inventoryList = InventoryProvider.GetList(new MyInventory() { SalesID = sales.ID });
+            var goodidList = (from one in inventoryList select one.GoodsID).ToList();
             foreach (var goodid in goodidList)
             {
                 DBHelper.helper.ExecuteTransaction(GetSQLForUpdateSalesInventory(goodid),

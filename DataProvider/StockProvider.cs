@@ -154,8 +154,8 @@ namespace DataProvider
         }
         public static bool Delete(MyStock stock)
         {
-            var inventroyList = InventoryProvider.GetList(new MyInventory() { SalesID = stock.ID }).ToList();
-            var goodidList = (from one in inventroyList select one.GoodsID).ToList();
+            var inventoryList = InventoryProvider.GetList(new MyInventory() { SalesID = stock.ID });
+            var goodidList = (from one in inventoryList select one.GoodsID).ToList();
             foreach (var goodid in goodidList)
             {
                 DBHelper.helper.ExecuteTransaction(GetSQLForUpdateStockInventory(goodid),
